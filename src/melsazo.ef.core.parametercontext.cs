@@ -1,0 +1,89 @@
+using System.Linq.Expressions;
+using System.Security.Principal;
+
+using Microsoft.AspNetCore.Http;
+
+using Evrerel;
+
+using MelsaZo.Models;
+
+namespace MelsaZo.EF.Core;
+
+/// <summary>
+/// 参数管理
+/// </summary>    
+public class ParameterContext : IParameterContext
+{
+    private readonly ISystemDbContext _db;
+    private readonly IHttpContextAccessor _context;
+
+    public ParameterContext(ISystemDbContext db, IHttpContextAccessor httpContext )
+    {
+        _db = db;
+        _context = httpContext;
+    }
+
+    /// <summary>
+    /// Empty string when the user has no id; throws when there is no HTTP request.
+    /// </summary>
+    protected string UserId { get => _context.HttpContext.User.GetUserId() ?? ""; }
+
+    /// <summary>
+    /// systemCatalogId is not used in the lookup, so the first row of that type and code from any
+    /// catalog is returned.
+    /// </summary>
+    public T? GetParameterDefaultValue<T>(string systemCatalogId, string parameterType, string parameterCode)
+    {
+        var o = _db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == parameterCode);
+        if (o == null || o.ParatmeterValue == null)
+            return default(T);
+        // Convert.ChangeType uses the current culture and throws on text that does not convert,
+        // e.g. "abc" to int. Nullable<T> targets also throw.
+        return (T)Convert.ChangeType(o.ParatmeterValue, typeof(T))!;
+    }
+
+    public string? GetParameterId(string systemCatalogId, string parameterType, string parameterCode)
+    {
+        return _db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == parameterCode)?.ID;
+    }
+
+    public T? GetParameterValue<T>(string systemCatalogId, string parameterType, string parameterCode)
+    {
+        var o = _db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == parameterCode);
+        if (o == null || o.ParatmeterValue == null)
+            return default(T);
+        return (T)Convert.ChangeType(o.ParatmeterValue, typeof(T))!;
+    }
+
+    /// <summary>
+    /// defaultValue is not stored. An order of 0 leaves the existing OrderNumber unchanged.
+    /// </summary>
+    public void SetParameter<T>(string systemCatalogId, string parameterType, string code, T value, T defaultValue, int order = 0)
+    {
+        if (_db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == code) is Parameter entity)
+        {
+            // A null value throws here.
+            entity.ParatmeterValue = value.ToString();
+            if (order != 0)
+            {
+                entity.OrderNumber = order;
+            }
+            entity.UpdateTime = DateTime.Now;
+            entity.UpdateUser = UserId;
+        }
+        else
+        {
+            _db.Add(new Parameter()
+            {
+                ParameterTypeID = parameterType,
+                ParameterCode = code,
+                ParatmeterValue = value!.ToString()!,
+                Status = "1",
+                CreateTime = DateTime.Now,
+                CreateUser = UserId
+            });
+        }
+        _db.SaveChanges();
+    }
+
+}
