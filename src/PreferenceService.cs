@@ -5,7 +5,6 @@ using System;
 using System.Security.Principal;
 using System.Threading;
 using Evrerel;
-using MelsaZo.Extensions;
 
 namespace MelsaZo.EF.Core
 {

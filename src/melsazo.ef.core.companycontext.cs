@@ -1,5 +1,4 @@
 using Evrerel;
-using Evrerel.Extensions;
 
 using MelsaZo.Models;
 

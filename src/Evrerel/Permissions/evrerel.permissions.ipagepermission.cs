@@ -1,0 +1,6 @@
+namespace Evrerel.Permissions;
+
+public interface IPagePermission
+{
+    bool HasPermission(string pageCode, OperationType operation);
+}

@@ -1,0 +1,6 @@
+namespace Evrerel;
+
+public interface ICompanyContext
+{
+    IEnumerable<ICompanyEntity> GetValidCompanies();
+}

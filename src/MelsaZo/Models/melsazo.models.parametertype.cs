@@ -1,0 +1,6 @@
+namespace MelsaZo.Models;
+
+public class ParameterType
+{
+    public string ID { get; set; } = "";
+}

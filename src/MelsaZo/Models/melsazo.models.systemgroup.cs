@@ -1,0 +1,6 @@
+namespace MelsaZo.Models;
+
+public class SystemGroup
+{
+    public string ID { get; set; } = "";
+}
