@@ -16,7 +16,7 @@ public class CacheVersionService : ICacheVersionService
     /// <summary>
     /// Null when there is no current HTTP request, for example in background work.
     /// </summary>
-    protected IPrincipal? User { get { return _context?.HttpContext.User; } }
+    protected IPrincipal? User { get { return _context?.HttpContext?.User; } }
     public CacheVersionService(ISystemDbContext db, IHttpContextAccessor context)
     {
         this._db = db;

@@ -59,11 +59,16 @@ public class MultiLanguageContext : IMultiLanguageContext
     }
 
     /// <summary>
-    /// Always inserts, never updates. A second call with the same lang and code adds another row,
-    /// and GetMultiLanguages then throws on the duplicate key.
+    /// Changes the row of this lang and code when there is one, else adds it.
     /// </summary>
     public void SetValue(string lang, string code, string value)
     {
+        if (_db.MultiLanguages.FirstOrDefault(f => f.Language == lang && f.Code == code) is MultiLanguage entity)
+        {
+            entity.Value = value;
+            _db.SaveChanges();
+            return;
+        }
         _db.Add(new MultiLanguage()
         {
             Language = lang,

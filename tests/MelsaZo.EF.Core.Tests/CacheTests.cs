@@ -46,4 +46,19 @@ public class CacheTests
         Assert.Equal("alice", rows[0].UpdateUser);
         Assert.Equal(1, rows[1].Version);
     }
+
+    [Fact]
+    public void CacheVersionIsWrittenWithNoUserOutsideARequest()
+    {
+        using var host = new TestHost(userId: null);
+        var versions = host.Get<ICacheVersionService>();
+
+        versions.AddCacheVersion("menu");
+        versions.UpgradeCacheVersion("menu");
+
+        var row = Assert.Single(versions.GetCacheVersions());
+        Assert.Equal(2, row.Version);
+        Assert.Null(row.CreateUser);
+        Assert.Null(row.UpdateUser);
+    }
 }

@@ -25,4 +25,17 @@ public class MultiLanguageTests
         Assert.Equal(new[] { "en-US", "zh-CN" }, texts.GetSupportLanguages().Keys.Order());
         Assert.Empty(texts.GetValidLanguages());
     }
+
+    [Fact]
+    public void SetValueChangesTheTextOfALanguageAndCodeThatHasOne()
+    {
+        using var host = new TestHost();
+        var texts = host.Get<IMultiLanguageContext>();
+
+        texts.SetValue("zh-CN", "hello", "Hi");
+        texts.SetValue("zh-CN", "hello", "Hello");
+
+        Assert.Equal("Hello", texts.GetValue("zh-CN", "hello"));
+        Assert.Equal("Hello", Assert.Single(texts.GetMultiLanguages("zh-CN")).Value);
+    }
 }
