@@ -33,7 +33,7 @@ using (var scope = provider.CreateScope())
     db.Database.EnsureCreated();
     db.AddRange(
         new SystemCatalog { ID = "sys", Name = "Back office" },
-        new Parameter { ParameterTypeID = "Preference", ParameterCode = "lang", ParatmeterValue = "zh-CN", Status = "1" },
+        new Parameter { ParameterTypeID = "Preference", ParameterCode = "lang", DefaultValue = "zh-CN", Status = "1" },
         new Parameter { ParameterTypeID = "LanguageType", ParameterCode = "zh-CN", ParatmeterValue = "简体中文", Status = "1" },
         new Parameter { ParameterTypeID = "LanguageType", ParameterCode = "en-US", ParatmeterValue = "English", Status = "1" },
         new MultiLanguage { Language = "zh-CN", Code = "hello", Value = "你好" },

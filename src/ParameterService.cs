@@ -50,14 +50,14 @@ namespace MelsaZo.EF.Core
                       f.ParameterTypeID == parameterType
                       && f.ParameterCode == parameterCode);
 
-            if (null == parameter || null == parameter.ParatmeterValue)
+            if (null == parameter || null == parameter.DefaultValue)
             {
                 // A missing row and a null value both give default(T), so 0 or false cannot be
                 // told apart from an absent parameter.
                 return default(T);
             }
             else
-                return (T)Convert.ChangeType(parameter.ParatmeterValue, typeof(T));
+                return (T)Convert.ChangeType(parameter.DefaultValue, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
         }
 
     
@@ -94,7 +94,7 @@ namespace MelsaZo.EF.Core
                 return default(T);
             }
             else
-                return (T)Convert.ChangeType(parameter.ParatmeterValue, typeof(T));
+                return (T)Convert.ChangeType(parameter.ParatmeterValue, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
         }
 
 
@@ -113,8 +113,7 @@ namespace MelsaZo.EF.Core
             (string systemCatalogId, string parameterType, string code, T value, T defaultValue, int order = 0)
         {
 
-            // systemCatalogId and defaultValue are not used; the row is keyed by type and code
-            // only.
+            // systemCatalogId is not used; the row is keyed by type and code only.
             var parameter = _db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == code);
             if (null == parameter)
             {
@@ -122,7 +121,9 @@ namespace MelsaZo.EF.Core
                 {
                     ParameterTypeID = parameterType,
                     ParameterCode = code,
-                    ParatmeterValue = value.ToString(),
+                    ParatmeterValue = value?.ToString(),
+                    DefaultValue = defaultValue?.ToString(),
+                    OrderNumber = order,
                     Status = "1",
                     CreateTime = DateTime.Now,
                     CreateUser = UserId,
@@ -130,9 +131,10 @@ namespace MelsaZo.EF.Core
             }
             else
             {
-                parameter.ParatmeterValue = value.ToString();
+                parameter.ParatmeterValue = value?.ToString();
+                parameter.DefaultValue = defaultValue?.ToString();
                 // An order of 0 keeps the existing OrderNumber, so 0 cannot be stored through this
-                // method; new rows never get an order.
+                // method.
                 if (order != 0)
                 {
                     parameter.OrderNumber = order;

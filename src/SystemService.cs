@@ -32,7 +32,7 @@ namespace MelsaZo.EF.Core
         /// <returns></returns>
         public string GetDefaultSystemCatalogId()
         {
-            return _options.DefaultSystemCatalogId;
+            return _options.SystemCatalogId;
         }
 
         /// <summary>

@@ -35,11 +35,11 @@ public class ParameterContext : IParameterContext
     public T? GetParameterDefaultValue<T>(string systemCatalogId, string parameterType, string parameterCode)
     {
         var o = _db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == parameterCode);
-        if (o == null || o.ParatmeterValue == null)
+        if (o == null || o.DefaultValue == null)
             return default(T);
         // Convert.ChangeType uses the current culture and throws on text that does not convert,
-        // e.g. "abc" to int. Nullable<T> targets also throw.
-        return (T)Convert.ChangeType(o.ParatmeterValue, typeof(T))!;
+        // e.g. "abc" to int. A Nullable<T> target converts to its underlying type.
+        return (T)Convert.ChangeType(o.DefaultValue, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T))!;
     }
 
     public string? GetParameterId(string systemCatalogId, string parameterType, string parameterCode)
@@ -52,18 +52,18 @@ public class ParameterContext : IParameterContext
         var o = _db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == parameterCode);
         if (o == null || o.ParatmeterValue == null)
             return default(T);
-        return (T)Convert.ChangeType(o.ParatmeterValue, typeof(T))!;
+        return (T)Convert.ChangeType(o.ParatmeterValue, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T))!;
     }
 
     /// <summary>
-    /// defaultValue is not stored. An order of 0 leaves the existing OrderNumber unchanged.
+    /// An order of 0 leaves the existing OrderNumber unchanged.
     /// </summary>
     public void SetParameter<T>(string systemCatalogId, string parameterType, string code, T value, T defaultValue, int order = 0)
     {
         if (_db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == code) is Parameter entity)
         {
-            // A null value throws here.
-            entity.ParatmeterValue = value.ToString();
+            entity.ParatmeterValue = value?.ToString();
+            entity.DefaultValue = defaultValue?.ToString();
             if (order != 0)
             {
                 entity.OrderNumber = order;
@@ -77,7 +77,9 @@ public class ParameterContext : IParameterContext
             {
                 ParameterTypeID = parameterType,
                 ParameterCode = code,
-                ParatmeterValue = value!.ToString()!,
+                ParatmeterValue = value?.ToString(),
+                DefaultValue = defaultValue?.ToString(),
+                OrderNumber = order,
                 Status = "1",
                 CreateTime = DateTime.Now,
                 CreateUser = UserId

@@ -10,10 +10,10 @@ public class PreferenceTests
     {
         using var host = new TestHost();
         host.Seed(
-            new Parameter { ParameterTypeID = "Preference", ParameterCode = "lang", ParatmeterValue = "zh-CN" },
-            new Parameter { ParameterTypeID = "Preference", ParameterCode = "theme", ParatmeterValue = "light" },
-            new Parameter { ParameterTypeID = "Preference", ParameterCode = "receive_email", ParatmeterValue = "False" },
-            new Parameter { ParameterTypeID = "Preference", ParameterCode = "receive_wechat", ParatmeterValue = "False" });
+            new Parameter { ParameterTypeID = "Preference", ParameterCode = "lang", DefaultValue = "zh-CN" },
+            new Parameter { ParameterTypeID = "Preference", ParameterCode = "theme", DefaultValue = "light" },
+            new Parameter { ParameterTypeID = "Preference", ParameterCode = "receive_email", DefaultValue = "False" },
+            new Parameter { ParameterTypeID = "Preference", ParameterCode = "receive_wechat", DefaultValue = "False" });
         var preference = host.Get<IPreferenceService>();
 
         Assert.Equal("zh-CN", preference.Language);
@@ -35,7 +35,7 @@ public class PreferenceTests
     public void CachedValuesChangeOnlyAfterClearCachesOrResetCache()
     {
         using var host = new TestHost();
-        host.Seed(new Parameter { ParameterTypeID = "Preference", ParameterCode = "theme", ParatmeterValue = "light" });
+        host.Seed(new Parameter { ParameterTypeID = "Preference", ParameterCode = "theme", DefaultValue = "light" });
         var preference = host.Get<IPreferenceService>();
         var clearable = (ICacheClearable)preference;
         preference.Theme = "dark";

@@ -35,19 +35,19 @@ public class SystemTests
         using var host = new TestHost();
         var parameters = host.Get<IParameterContext>();
 
-        parameters.SetParameter("sys", "Limit", "rows", 10, 0);
+        parameters.SetParameter("sys", "Limit", "rows", 10, 5);
         var row = host.Db.SystemParameters.Single();
         Assert.Equal("10", row.ParatmeterValue);
         Assert.Equal("alice", row.CreateUser);
         Assert.Equal(row.ID, parameters.GetParameterId("sys", "Limit", "rows"));
 
         parameters.SetParameter("sys", "Limit", "rows", 20, 0, 3);
-        parameters.SetParameter("sys", "Limit", "rows", 30, 0);
+        parameters.SetParameter("sys", "Limit", "rows", 30, 5);
         row = host.Db.SystemParameters.Single();
         Assert.Equal(3, row.OrderNumber);
         Assert.Equal("alice", row.UpdateUser);
         Assert.Equal(30, parameters.GetParameterValue<int>("sys", "Limit", "rows"));
-        Assert.Equal("30", parameters.GetParameterDefaultValue<string>("sys", "Limit", "rows"));
+        Assert.Equal(5, parameters.GetParameterDefaultValue<int>("sys", "Limit", "rows"));
 
         Assert.Equal(0, parameters.GetParameterValue<int>("sys", "Limit", "missing"));
         Assert.Null(parameters.GetParameterDefaultValue<string>("sys", "Limit", "missing"));

@@ -13,6 +13,8 @@ public class Parameter
 
     public string? ParatmeterValue { get; set; }
 
+    public string? DefaultValue { get; set; }
+
     public string? Status { get; set; }
 
     public int OrderNumber { get; set; }
