@@ -36,8 +36,7 @@ namespace MelsaZo.EF.Core
         public string GetSystemName(string catalogId)
         {
             // Returns null when no catalog has this id.
-            var e = _db.SystemCatalogs.FirstOrDefault(f => f.ID == catalogId);
-            return e?.Name;
+            return _db.SystemCatalogs.FirstOrDefault(f => f.ID == catalogId)?.Name;
         }
     }
 }

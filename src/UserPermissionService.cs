@@ -29,14 +29,12 @@ namespace MelsaZo.EF.Core
         private readonly IMemoryCache _cache;
         public int GetPagePermission(string systemCatalogId, string userId, string pageCode)
         {
-            var valid = ValidComputer(systemCatalogId, pageCode);
-            if (valid)
+            if (ValidComputer(systemCatalogId, pageCode))
             {
                 // Group and personal grants are combined with bitwise OR, so a personal grant can
                 // add rights but never remove group rights. For example, 1 | 4 gives 5.
-                var permission = GetGroupPermission(systemCatalogId, userId, pageCode)
+                return GetGroupPermission(systemCatalogId, userId, pageCode)
                          | GetUserPermission(systemCatalogId, userId, pageCode);
-                return permission;
             }
             return (int)OperationType.None;
         }
@@ -59,10 +57,9 @@ namespace MelsaZo.EF.Core
                 // The join runs in the database, then rows are grouped in memory and every grant
                 // for a page code is ORed together, so a user in several groups gets the union of
                 // their rights.
-                var dic = result.AsEnumerable().GroupBy(f => f.Code, f => f.Permission)
+                return result.AsEnumerable().GroupBy(f => f.Code, f => f.Permission)
                      .Select(s => new { Code = s.Key, Permission = s.Aggregate((permission, nextPermission) => permission | nextPermission) })
                      .ToDictionary(k => k.Code, v => (int)v.Permission);
-                return dic;
             });
         }
         private Dictionary<string, int> GetUserPermissions(string systemCatalogId, string userId)
@@ -77,10 +74,9 @@ namespace MelsaZo.EF.Core
                              where p.UserId == userId && m.SystemCatalogId == systemCatalogId
                              select new { m.Code, p.Permission };
                 // get permissions
-                var dic = result.AsEnumerable().GroupBy(f => f.Code, f => f.Permission)
+                return result.AsEnumerable().GroupBy(f => f.Code, f => f.Permission)
                      .Select(s => new { Code = s.Key, Permission = s.Aggregate((permission, nextPermission) => permission | nextPermission) })
                      .ToDictionary(k => k.Code, v => (int)v.Permission);
-                return dic;
             });
         }
         private int GetGroupPermission(string systemCatalogId, string userId, string pageCode)
