@@ -44,7 +44,7 @@ namespace MelsaZo.EF.Core
                 throw new Exception("Parameter setting is not exist.");
             }
             // The parameter row supplies OrderNumber for new habit rows.
-            var p = _db.SystemParameters.FirstOrDefault(f => f.ID == parameterId);
+            var parameter = _db.SystemParameters.FirstOrDefault(f => f.ID == parameterId);
             var userHabit = _db.UserHabits.FirstOrDefault(f => f.UserId == userId && f.SystemParameterId == parameterId);
             if (userHabit != null)
             {
@@ -60,7 +60,7 @@ namespace MelsaZo.EF.Core
                     UserId = userId,
                     SystemParameterId = parameterId,
                     Value = value.ToString(),
-                    OrderNumber = p.OrderNumber,
+                    OrderNumber = parameter.OrderNumber,
                     CreateUser = userId,
                     CreateTime = DateTime.Now
                 };

@@ -23,12 +23,12 @@ public class CompanyContext : ICompanyContext
         // With no license or no company list, the lone empty code matches only companies whose
         // code is empty.
         var licensed = _licenseService.CurrentLicense != null && _licenseService.CurrentLicense.LicensedCompanies != null ? _licenseService.CurrentLicense.LicensedCompanies.Select(s => s.Code) : new[] { ""};
-        var r = _db.Companies.AsQueryable();
+        var query = _db.Companies.AsQueryable();
         // "**" in the license means every company.
         if (!licensed.Any(f => f == "**"))
         {
-            r = r.Where(f => licensed.Contains(f.Code));
+            query = query.Where(f => licensed.Contains(f.Code));
         }
-        return r;
+        return query;
     }
 }

@@ -34,12 +34,12 @@ public class ParameterContext : IParameterContext
     /// </summary>
     public T? GetParameterDefaultValue<T>(string systemCatalogId, string parameterType, string parameterCode)
     {
-        var o = _db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == parameterCode);
-        if (o == null || o.DefaultValue == null)
+        var parameter = _db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == parameterCode);
+        if (parameter == null || parameter.DefaultValue == null)
             return default(T);
         // Convert.ChangeType uses the current culture and throws on text that does not convert,
         // e.g. "abc" to int. A Nullable<T> target converts to its underlying type.
-        return (T)Convert.ChangeType(o.DefaultValue, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T))!;
+        return (T)Convert.ChangeType(parameter.DefaultValue, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T))!;
     }
 
     public string? GetParameterId(string systemCatalogId, string parameterType, string parameterCode)
@@ -49,10 +49,10 @@ public class ParameterContext : IParameterContext
 
     public T? GetParameterValue<T>(string systemCatalogId, string parameterType, string parameterCode)
     {
-        var o = _db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == parameterCode);
-        if (o == null || o.ParatmeterValue == null)
+        var parameter = _db.SystemParameters.FirstOrDefault(f => f.ParameterTypeID == parameterType && f.ParameterCode == parameterCode);
+        if (parameter == null || parameter.ParatmeterValue == null)
             return default(T);
-        return (T)Convert.ChangeType(o.ParatmeterValue, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T))!;
+        return (T)Convert.ChangeType(parameter.ParatmeterValue, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T))!;
     }
 
     /// <summary>
