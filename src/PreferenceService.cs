@@ -128,7 +128,7 @@ namespace MelsaZo.EF.Core
             {
                 foreach (var key in keys)
                 {
-                    _cache.Remove($"Preference.{key}");
+                    _cache.Remove($"{PARAMETER_TYPE}.{key}");
                 }
             }
         }

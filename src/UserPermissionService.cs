@@ -82,13 +82,13 @@ namespace MelsaZo.EF.Core
         private int GetGroupPermission(string systemCatalogId, string userId, string pageCode)
         {
             var permissions = GetGroupPermissions(systemCatalogId, userId);
-            // A page missing from the dictionary yields 0, meaning no rights.
-            return permissions.TryGetValue(pageCode, out int permission) ? permission : 0;
+            // A page missing from the dictionary yields None, meaning no rights.
+            return permissions.TryGetValue(pageCode, out int permission) ? permission : (int)OperationType.None;
         }
         private int GetUserPermission(string systemCatalogId, string userId, string pageCode)
         {
             var permissions = GetUserPermissions(systemCatalogId, userId);
-            return permissions.TryGetValue(pageCode, out int permission) ? permission : 0;
+            return permissions.TryGetValue(pageCode, out int permission) ? permission : (int)OperationType.None;
         }
         private bool ValidComputer(string systemCatalogId, string pageCode)
         {
