@@ -16,14 +16,14 @@ namespace MelsaZo.EF.Core
 		/// <summary>
 		/// 多语言服务构造函数
 		/// </summary>
-		/// <param name="systemContext"></param>
+		/// <param name="db"></param>
 		/// <returns></returns>
-		public MultiLanguageService(ISystemDbContext systemContext
+		public MultiLanguageService(ISystemDbContext db
 			, Evrerel.IPreferenceService preferenceService
             , Evrerel.ILicenseService licenseService)
 		{
 			_preference = preferenceService;
-			_db = systemContext;
+			_db = db;
             _licenseService = licenseService;
         }
 

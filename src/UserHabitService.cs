@@ -11,8 +11,8 @@ namespace MelsaZo.EF.Core
         const string HABIT_PARAMETER_TYPE = "Preference";
         IParameterContext _parameter;
 
-        public UserHabitService(ISystemDbContext systemContext, IParameterContext parameterService) {
-            _db = systemContext;
+        public UserHabitService(ISystemDbContext db, IParameterContext parameterService) {
+            _db = db;
             _parameter = parameterService;
         }
         /// <summary>

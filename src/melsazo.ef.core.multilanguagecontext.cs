@@ -13,10 +13,10 @@ public class MultiLanguageContext : IMultiLanguageContext
     private readonly IPreferenceService _preference;
     private readonly ILicenseService _licenseService;
 
-    public MultiLanguageContext(ISystemDbContext systemContext, IPreferenceService preferenceService, ILicenseService licenseService)
+    public MultiLanguageContext(ISystemDbContext db, IPreferenceService preferenceService, ILicenseService licenseService)
     {
         _preference = preferenceService;
-        _db = systemContext;
+        _db = db;
         _licenseService = licenseService;
     }
     /// <summary>
